@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
-using AvatarCustomAnimation;
+using CustomAvatarAnimation;
 
 namespace AvatarBaseball
 {

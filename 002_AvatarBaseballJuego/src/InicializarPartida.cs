@@ -451,7 +451,7 @@ namespace AvatarBaseballJuego
             partidaConfigurada = (jugador1OK && (jugador2OK || !juegoMultiplayer));
 
             // Avatar and random choices are read only in this state.
-            if (estado == Estados.SiguientePantalla)
+            if (estado == EstadoPantalla.normal)
             {
                 //reseteo si quieren usar descarga de avatares
                 if (avatarRenderer1 == null)

@@ -529,7 +529,7 @@ namespace AvatarBaseballJuego
                     // not the total, so a frame longer than a second is under-reported.
                     partido.Actualizar((int)(gameTime.ElapsedGameTime.Milliseconds));
 
-                    if(partido.estadoPartido==Partido.EstadoPartido.Finalizado) {
+                    if(partido.estadoPartido==Partido.EstadoPartido.Terminado) {
                         Reset();
                         ActivarMusicaFondo();
                         estadoJuego=EstadoJuego.MenuPrincipal;

@@ -366,9 +366,9 @@ namespace AvatarBaseball
             avatares2 = new List<AvatarControlable>();
             Model BateModel = juego.Content.Load<Model>("Partido/baseballbat");     //Cargar el objeto Bate
 
-            // Runs 19 times (i from -1 to 17). The first 10 avatars (i from -1 to 8) go to
+            // Runs 18 times (i from 0 to 17). The first 9 avatars (i from 0 to 8) go to
             // `avatares1`, which is blue, and the other 9 go to `avatares2`, which is red.
-            for (int i = -1; i < 18; i++)    //Crear los avatares, uno de ellos será el avatar del jugador
+            for (int i = 0; i < 18; i++)    //Crear los avatares, uno de ellos será el avatar del jugador
             {
 
                 // A new animation array and new players are built for each avatar, so no two
@@ -1519,6 +1519,7 @@ namespace AvatarBaseball
                                     if (equipoBate.ActualizarHomeRun(ms))
                                     {
                                         ComprobarJugadoresEliminados();
+                                        gestionPartido.InicializarTerminar();
                                         gestionPartido.accionActual = GestionPartido.AccionPartido.Terminado;
                                     }
                                     break;

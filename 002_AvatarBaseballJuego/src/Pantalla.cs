@@ -54,8 +54,7 @@ namespace AvatarBaseballJuego
             ms = 0;
             fadeIn = fIn;
             fadeOut = fOut;
-            transparencia = 1.0f;
-            // transparencia starts at 1.0 here, while ResetPantalla starts a fade-in from 0.0.
+            transparencia = fadeIn ? 0.0f : 1.0f; // Como ResetPantalla: el fade in empieza en 0.0
             estado = fadeIn ? EstadoPantalla.fadeIn : EstadoPantalla.normal; //Si se le aplica el fadeIn entonces empezar fadeIn
         }
         

@@ -107,7 +107,8 @@ sealed class Juego : IDisposable
     public Equipo Fielding { get { return Rules.bateaEquipoLocal ? Visitor : Local; } }
 
     /// <summary>
-    /// Plays on until done, as players who never hit: a human pitcher stops each bar past 400,
+    /// Plays on until done, as players who never hit: a human pitcher stops each bar past 400
+    /// (a bar moves 10 a tick before the press is read),
     /// a human batter fixes the marker at once (short of the bar), a CPU batter aims short of it.
     /// </summary>
     public void StrikeOut(Func<bool> done, int maxSeconds = 900)
@@ -120,7 +121,7 @@ sealed class Juego : IDisposable
             if (rules.accionActual == Partido.GestionPartido.AccionPartido.Lanzando && t % 2 == 0)
             {
                 int bar = Fielding.PosicionBalonEstablecida1 ? rules.posicionBola2 : rules.posicionBola1;
-                if (bar >= 400) pitcher = Buttons.A;
+                if ((bar + 10) % 445 >= 400) pitcher = Buttons.A;
                 if (!Batting.jugadorHumano) Batting.PrecisionIA = 1;
             }
             if (rules.accionActual == Partido.GestionPartido.AccionPartido.Bateando && t % 2 == 0)

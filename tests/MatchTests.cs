@@ -225,7 +225,9 @@ public class MatchTests
                 juego.Wait(1000);
                 Assert.Contains("sound: Sonidos/Efectos/homerun", juego.New());
                 Assert.Contains(banner, juego.Screen);
-                Until(juego, () => juego.Rules.accionActual == Accion.Lanzando, () => 0, seconds: 30);
+                Until(juego, () => juego.Rules.accionActual == Accion.Terminado, () => 0, seconds: 30);
+                // The result waits a second (50 of the match's 20 ms steps) like any other play's.
+                Assert.InRange(Until(juego, () => juego.Rules.accionActual == Accion.Lanzando, () => 0), 49, 52);
                 Assert.Equal(runs + (banner == "Partido/HomeRun" ? 1 : 4), juego.Rules.puntosVisitante[9]);
             }
             juego.StrikeOut(() => juego.Rules.bateaEquipoLocal);

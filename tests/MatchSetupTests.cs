@@ -1,8 +1,5 @@
-using System.Collections.Generic;
 using AvatarBaseball;
-using CustomAvatarAnimation;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -154,11 +151,7 @@ public class MatchSetupTests
         using (Juego juego = new Juego("2"))
         {
             juego.Tick();
-            CustomAvatarAnimationData run = juego.Main.Content.Load<CustomAvatarAnimationData>("Animaciones/Run");
-            CustomAvatarAnimationPlayer[] players = new CustomAvatarAnimationPlayer[3];
-            for (int i = 0; i < 3; i++)
-                players[i] = new CustomAvatarAnimationPlayer(run.Name, run.Length, run.Keyframes);
-            Avatar avatar = new Avatar(Color.White, Vector3.Zero, players, juego.Main.Content.Load<Model>("Partido/baseballbat"));
+            Avatar avatar = RulesTests.Team(juego)[0];
             AvatarRenderer random = avatar.avatarRenderer;
             avatar.ConvertirEnAvatarJugador(PlayerIndex.One);
             Assert.Same(random, avatar.avatarRenderer);

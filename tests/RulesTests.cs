@@ -91,7 +91,7 @@ public class RulesTests
         return juego;
     }
 
-    static List<AvatarControlable> Team(Juego juego)
+    internal static List<AvatarControlable> Team(Juego juego)
     {
         List<AvatarControlable> team = new List<AvatarControlable>();
         for (int i = 0; i < 9; i++)

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
-using System.Linq;
 using System.Threading;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
@@ -69,9 +68,7 @@ namespace Microsoft.Xna.Framework
 
     public class GameComponent
     {
-        public Game Game { get; private set; }
-
-        public GameComponent(Game game) { Game = game; }
+        public GameComponent(Game game) { }
     }
 
     public class GameComponentCollection : Collection<GameComponent> { }

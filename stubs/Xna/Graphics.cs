@@ -3,7 +3,6 @@
 // "model <name>", "primitive"). The viewport's projection math is real.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
@@ -82,7 +81,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class Texture2D
     {
-        public string Name { get; set; }
+        internal string Name { get; private set; }
         public int Width { get; private set; }
         public int Height { get; private set; }
 

@@ -13,7 +13,6 @@ namespace CustomAvatarAnimation
     /// </summary>
     public class CustomAvatarAnimationPlayer
     {
-        string name;
         TimeSpan length;
         TimeSpan currentPosition;
         Keyframe[] keyframes;
@@ -21,7 +20,6 @@ namespace CustomAvatarAnimation
 
         public CustomAvatarAnimationPlayer(string name, TimeSpan length, IList<Keyframe> keyframes)
         {
-            this.name = name;
             this.length = length;
             // Sorted by time once, so that walking them in order leaves each bone at its latest one.
             this.keyframes = keyframes.OrderBy(k => k.Time).ToArray();

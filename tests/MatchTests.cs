@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text.RegularExpressions;
 using AvatarBaseball;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -120,11 +119,7 @@ public class MatchTests
     {
         using (Juego juego = Playing(true))
         {
-            Pitch(juego, 100);
-            int from = juego.Rules.posicionBola1, to = 900 - juego.Rules.posicionBola2;
-            Vector2 homeRun = Juego.Get<Vector2>(juego.Partido, "posicionHomeRun");
-            Swing(juego, bate => bate > from && bate < to && (bate < homeRun.X - 5 || bate > homeRun.X + 35));
-            Until(juego, () => juego.Rules.accionActual == Accion.Corriendo, () => 0);
+            HitAway(juego);
             Assert.Contains("sound: Sonidos/Efectos/bateada", juego.New());
             Assert.Contains("Partido/campo_vista2", juego.Screen);
 

@@ -62,18 +62,14 @@ namespace Microsoft.Xna.Framework.Content
             {
                 if (type == typeof(Texture2D))
                 {
-                    byte[] header = new byte[24];
-                    using (FileStream stream = File.OpenRead(file))
-                        stream.ReadExactly(header);
+                    byte[] header = Header(file, 24);
                     if (header[1] != 'P' || header[2] != 'N' || header[3] != 'G')
                         throw new InvalidDataException("not a PNG");
                     return new Texture2D(assetName, BigEndian(header, 16), BigEndian(header, 20));
                 }
                 if (type == typeof(SoundEffect) || type == typeof(Song))
                 {
-                    byte[] header = new byte[12];
-                    using (FileStream stream = File.OpenRead(file))
-                        stream.ReadExactly(header);
+                    byte[] header = Header(file, 12);
                     if (System.Text.Encoding.ASCII.GetString(header, 8, 4) != "WAVE")
                         throw new InvalidDataException("not a WAV");
                     return type == typeof(Song) ? new Song(assetName) : new SoundEffect(assetName);
@@ -88,6 +84,14 @@ namespace Microsoft.Xna.Framework.Content
             {
                 throw new ContentLoadException("Error loading \"" + assetName + "\". " + e.Message);
             }
+        }
+
+        static byte[] Header(string file, int length)
+        {
+            byte[] header = new byte[length];
+            using (FileStream stream = File.OpenRead(file))
+                stream.ReadExactly(header);
+            return header;
         }
 
         static int BigEndian(byte[] bytes, int at)

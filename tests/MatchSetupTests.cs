@@ -1,4 +1,6 @@
+using System;
 using AvatarBaseball;
+using AvatarBaseballJuego;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -32,6 +34,10 @@ public class MatchSetupTests
             juego.Wait(1000);
             Assert.Contains("InicializarPartida/botoA", juego.Screen);
             Assert.Contains("avatar", juego.Screen);
+            AvatarAnimation celebrate = Juego.Get<AvatarAnimation>(Juego.Get<InicializarPartida>(juego.Main, "inicializarPartida"), "avatarAnimation1");
+            TimeSpan shown = celebrate.CurrentPosition;
+            juego.Tick();
+            Assert.True(celebrate.CurrentPosition > shown);
         }
     }
 

@@ -131,6 +131,13 @@ public class RulesTests
             Assert.Equal(rest, ball.Posicion);
             Assert.Equal(0f, rest.Y);
 
+            ball.Inicializar(Vector3.Zero, new Vector3(1, 0, -1), new Vector3(2, 0, 2));
+            for (int t = 0; t < 100; t++)
+                ball.Actualizar(20);
+            rest = ball.Posicion;
+            ball.Actualizar(20);
+            Assert.Equal(rest, ball.Posicion);
+
             ball.Inicializar(new Vector3(100, 60, 100), new Vector3(1, 0, 1), new Vector3(2, 0, 2));
             ball.Parar();
             ball.Actualizar(20);

@@ -111,6 +111,7 @@ namespace AvatarBaseball
 
                 if (avatarDescription.IsValid)
                 {
+                    avatarRenderer.Dispose();
                     avatarRenderer = new AvatarRenderer(avatarDescription, true);
                     avatarAnimation = new AvatarAnimation(AvatarAnimationPreset.Stand0);
                 }
@@ -119,6 +120,7 @@ namespace AvatarBaseball
         public void ConvertirEnAvatarRandom()
         {
             avatarDescription = AvatarDescription.CreateRandom();
+            avatarRenderer.Dispose();
             avatarRenderer = new AvatarRenderer(avatarDescription, true);
             avatarAnimation = new AvatarAnimation(AvatarAnimationPreset.Stand0);
         }

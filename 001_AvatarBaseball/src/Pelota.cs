@@ -68,14 +68,11 @@ namespace AvatarBaseball
                 // Component-wise product: each axis moves by direction × speed × elapsed ms.
                 posicion = posicion + direccion * velocidad * (float)ms;
 
+                // Drag of 0.000001 per ms, about 0.000016 per 16 ms frame.
+                velocidad.X -= 0.000001f * ms;
+                velocidad.Z -= 0.000001f * ms;
                 // A Y speed of exactly zero forces a bounce.
-                if (velocidad.Y != 0)
-                {
-                    // Drag of 0.000001 per ms, about 0.000016 per 16 ms frame.
-                    velocidad.X -= 0.000001f * ms;
-                    velocidad.Z -= 0.000001f * ms;
-                }
-                else
+                if (velocidad.Y == 0)
                     sube = false;
                 if (sube)
                     velocidad.Y -= 0.01f * ms;
@@ -93,9 +90,9 @@ namespace AvatarBaseball
                     posicion.Y = 0;
                     sube = false;
                 }
-                // Once bounces are tiny and the ball is near the ground, braking of 0.05 per
-                // update soon stops it.
-                if (velocidadMaximaY < 0.05f && posicion.Y < 5f && velocidad.Y != 0f)
+                // Once bounces are tiny (or there are none) and the ball is near the ground,
+                // braking of 0.05 per update soon stops it.
+                if (velocidadMaximaY < 0.05f && posicion.Y < 5f)
                 {
                     velocidad.X -= 0.05f;
                     velocidad.Z -= 0.05f;

@@ -214,12 +214,16 @@ namespace AvatarBaseballJuego
             avatarPosicion1 = new Vector3(3f, 0, 0);
             avatarRotacion1 = 0;
             avatarDescription1 = null;
+            if (avatarRenderer1 != null)
+                avatarRenderer1.Dispose();
             avatarRenderer1 = null;
             avatarAnimation1 = null;
 
             avatarPosicion2 = new Vector3(-3f, 0, 0);
             avatarRotacion2 = 0;
             avatarDescription2 = null;
+            if (avatarRenderer2 != null)
+                avatarRenderer2.Dispose();
             avatarRenderer2 = null;
             avatarAnimation2 = null;
 
@@ -377,6 +381,7 @@ namespace AvatarBaseballJuego
 
             if (avatarRenderer1 != null && avatarRenderer1.IsLoaded)
             {
+                avatarAnimation1.Update(new TimeSpan(10000 * ms), true);
                 if (avatarPosicion1.X > 1.35f)
                 {
                     // Moves 1 unit per 1500 ms. The walk from 3 to 1.35 is 1.65 units, about 2475
@@ -405,6 +410,7 @@ namespace AvatarBaseballJuego
             {
                 // Mirror of player 1: walks from -3 toward -1.35 and turns from -105 to -15
                 // degrees.
+                avatarAnimation2.Update(new TimeSpan(10000 * ms), true);
                 if (avatarPosicion2.X < -1.35f)
                 {
                     avatarPosicion2 += (ms / 1500.0f) * new Vector3(1.0f, 0.0f, 0.0f);
@@ -477,6 +483,8 @@ namespace AvatarBaseballJuego
                         jugador1AvatarCargado = false;
                         // Dropping the renderer stops drawing the avatar, and the random
                         // placeholder takes its place.
+                        if (avatarRenderer1 != null)
+                            avatarRenderer1.Dispose();
                         avatarRenderer1 = null;
                     }
                 }
@@ -514,6 +522,8 @@ namespace AvatarBaseballJuego
                                 {
                                     jugador2Random = true;
                                     jugador2AvatarCargado = false;
+                                    if (avatarRenderer2 != null)
+                                        avatarRenderer2.Dispose();
                                     avatarRenderer2 = null;
                                     indiceJugador2 = (PlayerIndex)i;
                                     break;

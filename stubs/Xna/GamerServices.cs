@@ -90,18 +90,26 @@ namespace Microsoft.Xna.Framework.GamerServices
     {
         public ReadOnlyCollection<Matrix> BoneTransforms { get; private set; }
         public AvatarExpression Expression { get { return new AvatarExpression(); } }
+        public TimeSpan CurrentPosition { get; set; }
 
         public AvatarAnimation(AvatarAnimationPreset preset)
         {
             BoneTransforms = Enumerable.Repeat(Matrix.Identity, AvatarRenderer.BoneCount).ToList().AsReadOnly();
+        }
+
+        /// <summary>The stand-in has no preset clips: time moves on, the bones keep the rest pose.</summary>
+        public void Update(TimeSpan elapsedAnimationTime, bool loop)
+        {
+            CurrentPosition += elapsedAnimationTime;
         }
     }
 
     /// <summary>
     /// A skeleton of BoneCount bones, each parent before its children, loaded at once.
     /// </summary>
-    public class AvatarRenderer
+    public class AvatarRenderer : IDisposable
     {
+        bool disposed;
         public const int BoneCount = 71;
 
         public ReadOnlyCollection<Matrix> BindPose { get; private set; }
@@ -123,8 +131,15 @@ namespace Microsoft.Xna.Framework.GamerServices
             LightDirection = Vector3.Down;
         }
 
+        public void Dispose()
+        {
+            disposed = true;
+        }
+
         public void Draw(IList<Matrix> bones, AvatarExpression expression)
         {
+            if (disposed)
+                throw new ObjectDisposedException("AvatarRenderer");
             if (bones.Count != BoneCount)
                 throw new ArgumentException("bones must hold BoneCount transforms");
             StandIn.Drawn.Add("avatar");

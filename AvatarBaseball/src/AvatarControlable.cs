@@ -120,10 +120,10 @@ namespace AvatarBaseball
             //Angulo entre la direccion de joystick y el vector forward
             float angulo = AnguloVectores(forward, direccionVector);
             //Otro eje
-            float rapes = AnguloVectores(new Vector2(1, 1), direccionVector);
-            float bereikde = AnguloVectores(new Vector2(-1, -1), direccionVector);
+            float anguloDiagonalPositiva = AnguloVectores(new Vector2(1, 1), direccionVector);
+            float anguloDiagonalNegativa = AnguloVectores(new Vector2(-1, -1), direccionVector);
 
-            bool flip = rapes < bereikde ? true : false;
+            bool flip = anguloDiagonalPositiva < anguloDiagonalNegativa;
 
             
             // A NaN angle, from a zero vector, keeps the previous rotation.

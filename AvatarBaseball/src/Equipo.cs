@@ -995,10 +995,10 @@ namespace AvatarBaseball
              Matrix vista = Matrix.CreateLookAt(new Vector3(0, 1, -5),
                                 new Vector3(0, 1, 1), Vector3.Up);
 
-             // Aspect ratio fixed at 1280/720; the division is done in double so it is not cut to
+             // Aspect ratio fixed at 1280/720; the division is done in float so it is not cut to
              // an integer.
              Matrix projeccion = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45),
-                        (float)(1280 / (double)720), 1f, 10000);
+                        1280 / 720f, 1f, 10000);
 
             //Dependiendo sierto si es lanzador o no cambiamos los arauentes
              int indice = 0;

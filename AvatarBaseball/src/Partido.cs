@@ -204,11 +204,11 @@ namespace AvatarBaseball
             public void ActualizarPosiconesBateo(int ms)
             {
                 if (!posicionarPosicionBola1)
-                    posicionBola1 = ((int)((double)posicionBola1 + 0.5d * ms) % posicionMaximaBola);
+                    posicionBola1 = ((int)(posicionBola1 + 0.5d * ms) % posicionMaximaBola);
                 if (!posicionarPosicionBola2)
-                    posicionBola2 = ((int)((double)posicionBola2 + 0.5d * ms) % posicionMaximaBola);
+                    posicionBola2 = ((int)(posicionBola2 + 0.5d * ms) % posicionMaximaBola);
                 if (!posicionarPosicionBate)
-                    posicionBate = ((int)((double)posicionBate + 1.25d * ms) % posicionMaximaBolaBate);
+                    posicionBate = ((int)(posicionBate + 1.25d * ms) % posicionMaximaBolaBate);
             }
 
         }
@@ -538,21 +538,20 @@ namespace AvatarBaseball
         private void SituarJugadoresBateadores()
         {
             IEnumerator<AvatarControlable> Jugadores;
-            // `kempo` is the index of the current batter in the batting order.
-            int kempo;
+            int bateadorActual;
             if (gestionPartido.bateaEquipoLocal)
             {
                 Jugadores = equipoLocal.JugadoresEquipo;
-                kempo = gestionPartido.bateadorEquipoLocal;
+                bateadorActual = gestionPartido.bateadorEquipoLocal;
             }
             else
             {
                 Jugadores = equipoVisitante.JugadoresEquipo;
-                kempo = gestionPartido.bateadorEquipoVisitante;
+                bateadorActual = gestionPartido.bateadorEquipoVisitante;
             }
             // Players before the batter who are not on a base are hidden off-field. Runners keep
             // their positions.
-            for (int i = 0; i < kempo; i++)
+            for (int i = 0; i < bateadorActual; i++)
             {
                 Jugadores.MoveNext();
                 if (Jugadores.Current.JugadorBaseActual == -1)
@@ -964,7 +963,7 @@ namespace AvatarBaseball
         {
             // Frame time is clamped to at least 20 ms, so every timer and bar below advances by at
             // least that much per call, even if the caller passes 0 or a small value.
-            int ms = (int)MathHelper.Max(20f, (float)msr);
+            int ms = (int)MathHelper.Max(20f, msr);
             gestorVibraciones.Actualizar(ms);
             switch (estadoPartido)
             {
@@ -1977,7 +1976,7 @@ namespace AvatarBaseball
                                         eqBate.ColorEquipo);
                                 }
                                 Vector3 posicionBola = juego.GraphicsDevice.Viewport.Project(
-                                pelota.Posicion + new Vector3(0f, 0f, 0),
+                                pelota.Posicion,
                                 camera.MatrizProyeccion, camera.MatrizVista, Matrix.Identity);
                                 spriteBatch.Draw(graficosSelectorBalon, 
                                     new Vector2(posicionBola.X - (graficosSelectorBalon.Width / 2), 

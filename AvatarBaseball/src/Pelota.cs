@@ -66,7 +66,7 @@ namespace AvatarBaseball
             if (velocidad.X > 0 && velocidad.Z > 0)
             {
                 // Component-wise product: each axis moves by direction × speed × elapsed ms.
-                posicion = posicion + direccion * velocidad * (float)ms;
+                posicion = posicion + direccion * velocidad * ms;
 
                 // Drag of 0.000001 per ms, about 0.000016 per 16 ms frame.
                 velocidad.X -= 0.000001f * ms;

@@ -326,13 +326,13 @@ namespace AvatarBaseballJuego
             }
 
             //imagenes botonesPlay
-            spriteBatch.Draw(botonBack, new Vector2(128, (int)(648-botonBack.Height)), new Color(Color.White, Transparencia));
+            spriteBatch.Draw(botonBack, new Vector2(128, 648-botonBack.Height), new Color(Color.White, Transparencia));
             if (juegoMultiplayer)
                 spriteBatch.Draw(botonesMultiPlayer, Vector2.Zero, Color.White);
             else
                 spriteBatch.Draw(botonesSinglePlayer, Vector2.Zero, Color.White);
             if (partidaConfigurada)
-                spriteBatch.Draw(botonPlay, new Vector2((int)(1152 - botonPlay.Width), (int)(648 - botonPlay.Height)), new Color(Color.White, Transparencia));
+                spriteBatch.Draw(botonPlay, new Vector2(1152 - botonPlay.Width, 648 - botonPlay.Height), new Color(Color.White, Transparencia));
 
             //texto "x ronda"
             spriteBatch.Draw(numerosRonda[rondas - 1], Vector2.Zero, Color.White);
@@ -371,7 +371,7 @@ namespace AvatarBaseballJuego
             {
                 Random rnd = new Random();
                 // Next(0,10) returns 0..9, so values 6..9 give a 4 in 10 chance of looking right.
-                mirarDerecha = (rnd.Next(0, 10) > 5) ? true : false;
+                mirarDerecha = (rnd.Next(0, 10) > 5);
                 msParpadeo = 0;
             }
 

@@ -527,7 +527,7 @@ namespace AvatarBaseballJuego
 
                     // ElapsedGameTime.Milliseconds is only the milliseconds component (0 to 999),
                     // not the total, so a frame longer than a second is under-reported.
-                    partido.Actualizar((int)(gameTime.ElapsedGameTime.Milliseconds));
+                    partido.Actualizar(gameTime.ElapsedGameTime.Milliseconds);
 
                     if(partido.estadoPartido==Partido.EstadoPartido.Terminado) {
                         Reset();

@@ -73,7 +73,7 @@ namespace AvatarBaseballJuego
             {
                // True only in terminada. A screen without fade-out reaches it straight from
                // PasarPantalla.
-               return estado != EstadoPantalla.terminada ? false : true;
+               return estado == EstadoPantalla.terminada;
             }
         }
 

@@ -37,7 +37,7 @@ namespace AvatarBaseball
 
         /// <summary>
         /// Holds one world matrix per avatar bone, refreshed in Dibujar; the bat is attached to
-        /// entry 49.
+        /// entry Bone.HandTipRight.
         /// </summary>
         public List<Matrix> bonesWorldSpace;
 
@@ -234,7 +234,7 @@ namespace AvatarBaseball
                     }
                     effect.LightingEnabled = true;
 
-                    effect.World = bateWorldSpace * bonesWorldSpace[49];
+                    effect.World = bateWorldSpace * bonesWorldSpace[(int)Bone.HandTipRight];
                     effect.View = vista;
                     effect.Projection = proyeccion;
                 }

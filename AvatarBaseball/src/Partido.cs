@@ -368,7 +368,7 @@ namespace AvatarBaseball
 
             // Runs 18 times (i from 0 to 17). The first 9 avatars (i from 0 to 8) go to
             // `avatares1`, which is blue, and the other 9 go to `avatares2`, which is red.
-            for (int i = 0; i < 18; i++)    //Crear los avatares, uno de ellos será el avatar del jugador
+            for (int i = 0; i < 2 * Equipo.EquipoNumeroJugadores; i++)    //Crear los avatares, uno de ellos será el avatar del jugador
             {
 
                 // A new animation array and new players are built for each avatar, so no two
@@ -391,7 +391,7 @@ namespace AvatarBaseball
                 new CustomAvatarAnimation.CustomAvatarAnimationPlayer(data3.Name, data3.Length, data3.Keyframes);
 
                 //Las posiciones iniciales se establecen a zero
-                if (i < 9)
+                if (i < Equipo.EquipoNumeroJugadores)
                 {
                     avatares1.Add(new AvatarControlable(ColorEquipoAzul, Vector3.Zero, customAnimations, BateModel));
                 }

@@ -375,13 +375,13 @@ namespace AvatarBaseballJuego
                 msParpadeo = 0;
             }
 
-            // A TimeSpan tick is 100 ns, so 10000 * ms converts milliseconds to ticks; 16 ms gives
-            // 160000 ticks.
-            animacionAndar.Update(new TimeSpan(10000 * ms), true);
+            // A TimeSpan tick is 100 ns, so TicksPerMillisecond * ms converts milliseconds to
+            // ticks; 16 ms gives 160000 ticks.
+            animacionAndar.Update(new TimeSpan(TimeSpan.TicksPerMillisecond * ms), true);
 
             if (avatarRenderer1 != null && avatarRenderer1.IsLoaded)
             {
-                avatarAnimation1.Update(new TimeSpan(10000 * ms), true);
+                avatarAnimation1.Update(new TimeSpan(TimeSpan.TicksPerMillisecond * ms), true);
                 if (avatarPosicion1.X > 1.35f)
                 {
                     // Moves 1 unit per 1500 ms. The walk from 3 to 1.35 is 1.65 units, about 2475
@@ -410,7 +410,7 @@ namespace AvatarBaseballJuego
             {
                 // Mirror of player 1: walks from -3 toward -1.35 and turns from -105 to -15
                 // degrees.
-                avatarAnimation2.Update(new TimeSpan(10000 * ms), true);
+                avatarAnimation2.Update(new TimeSpan(TimeSpan.TicksPerMillisecond * ms), true);
                 if (avatarPosicion2.X < -1.35f)
                 {
                     avatarPosicion2 += (ms / 1500.0f) * new Vector3(1.0f, 0.0f, 0.0f);

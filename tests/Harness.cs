@@ -109,7 +109,8 @@ sealed class Juego : IDisposable
     /// <summary>
     /// Plays on until done, as players who never hit: a human pitcher stops each bar past 400
     /// (a bar moves 10 a tick before the press is read),
-    /// a human batter fixes the marker at once (short of the bar), a CPU batter aims short of it.
+    /// a human batter fixes the marker outside the hit window (a CPU pitcher's bar can wrap to 0,
+    /// the marker moves 25 a tick before the press is read), a CPU batter aims short of it.
     /// </summary>
     public void StrikeOut(Func<bool> done, int maxSeconds = 900)
     {
@@ -124,7 +125,9 @@ sealed class Juego : IDisposable
                 if ((bar + 10) % 445 >= 400) pitcher = Buttons.A;
                 if (!Batting.jugadorHumano) Batting.PrecisionIA = 1;
             }
-            if (rules.accionActual == Partido.GestionPartido.AccionPartido.Bateando && t % 2 == 0)
+            int marker = (rules.posicionBate + 25) % 940;
+            if (rules.accionActual == Partido.GestionPartido.AccionPartido.Bateando && t % 2 == 0
+                && (marker < rules.posicionBola1 || marker > 920 - rules.posicionBola2))
                 batter = Buttons.A;
             if (Partido.estadoPartido == Partido.EstadoPartido.Jugando && Rules.bateaEquipoLocal)
                 Tick(batter, pitcher);

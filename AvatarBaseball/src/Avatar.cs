@@ -202,13 +202,12 @@ namespace AvatarBaseball
         public static void BonesToWorldSpace(AvatarRenderer renderer, IList<Matrix> animationBoneTransforms, List<Matrix> boneToUpdate)
         {
             IList<Matrix> bonePoseTransforms = renderer.BindPose;
-            IList<Matrix> boneAnimationTransforms = animationBoneTransforms;
             IList<int> parentBones = renderer.ParentBones;
 
             for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 Matrix parentWorld = parentBones[i] == -1 ? renderer.World : boneToUpdate[parentBones[i]];
-                boneToUpdate[i] = Matrix.Multiply(Matrix.Multiply(boneAnimationTransforms[i], bonePoseTransforms[i]), parentWorld);
+                boneToUpdate[i] = Matrix.Multiply(Matrix.Multiply(animationBoneTransforms[i], bonePoseTransforms[i]), parentWorld);
             }
         }
 
